@@ -1,0 +1,19 @@
+using com.aldalin.neofiscaldriver.ApplicationCommons.Settings.Validators;
+
+namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings.Validators
+{
+    /// <summary>
+    /// Any non-empty PIN is accepted.
+    /// </summary>
+    public class KeyStorePinValidator : AbstractSettingValidator<string>
+    {
+        #region Overrides of AbstractSettingValidator<string>
+
+        public override bool IsValid(string source)
+        {
+            return !string.IsNullOrEmpty(source);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using com.aldalin.neofiscaldriver.ApplicationCommons.Settings.Validators;
+using com.aldalin.neofiscaldriver.FRCore.Classes.Enums;
+
+namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings.Validators
+{
+    /// <summary>
+    /// Accepts only a code known to SerialNumberType.
+    /// </summary>
+    public class SerialNumberTypeValidator : AbstractSettingValidator<string>
+    {
+        #region Overrides of AbstractSettingValidator<string>
+
+        public override bool IsValid(string source)
+        {
+            return SerialNumberType.GetByCode(source) != null;
+        }
+
+        #endregion
+    }
+}
