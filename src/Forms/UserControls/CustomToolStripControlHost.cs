@@ -19,5 +19,16 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms.UserControls
 
         public CustomToolStripControlHost(Control control) : base(control) { }
         public CustomToolStripControlHost(Control control, string name) : base(control, name) { }
+
+        /// <summary>
+        /// Mono keeps the hosted control at the size of the first layout and never enlarges it
+        /// with the item, which cuts off the information rows; the control follows the item here.
+        /// </summary>
+        protected override void OnBoundsChanged()
+        {
+            if (Control != null)
+                Control.Size = Size;
+            base.OnBoundsChanged();
+        }
     }
 }

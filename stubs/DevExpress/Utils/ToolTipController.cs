@@ -1,7 +1,6 @@
 // Stand-in for the commercial DevExpress UI component library: tooltip controller, over a
 // standard Windows Forms ToolTip.
 
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -16,9 +15,6 @@ namespace DevExpress.Utils
 
     public class ToolTipController : Component
     {
-        // Controls whose ToolTipController is this one; ShowHint shows at the one under the cursor.
-        private readonly List<Control> controls = new List<Control>();
-
         internal ToolTip Tip { get; } = new ToolTip();
 
         public ToolTipController(IContainer container)
@@ -46,35 +42,43 @@ namespace DevExpress.Utils
 
         public ToolTipLocation ToolTipLocation { get; set; }
 
-        /// <summary>Shows the text as a tooltip at the mouse cursor for AutoPopDelay.</summary>
+        /// <summary>
+        /// Shows the text at the mouse cursor for AutoPopDelay, in a small window of its own: Mono's
+        /// ToolTip.Show fails for a control hosted in a menu, whose top level is not a form.
+        /// </summary>
         public void ShowHint(string toolTip)
         {
-            Control target = null;
-            foreach (var control in controls)
+            var hint = new HintWindow(toolTip, new Point(Cursor.Position.X, Cursor.Position.Y + (ToolTipLocation == ToolTipLocation.TopCenter ? -24 : 20)));
+            var timer = new Timer { Interval = AutoPopDelay > 0 ? AutoPopDelay : 2500 };
+            timer.Tick += delegate
             {
-                if (control.IsHandleCreated && control.Visible
-                    && control.RectangleToScreen(control.ClientRectangle).Contains(Cursor.Position))
-                {
-                    target = control;
-                }
-            }
-            if (target == null)
-            {
-                return;
-            }
-            Point point = target.PointToClient(Cursor.Position);
-            point.Offset(0, ToolTipLocation == ToolTipLocation.TopCenter ? -24 : 20);
-            Tip.Show(toolTip, target, point, AutoPopDelay);
+                timer.Dispose();
+                hint.Dispose();
+            };
+            hint.Show();
+            timer.Start();
         }
 
-        internal void Attach(Control control)
+        private class HintWindow : Form
         {
-            controls.Add(control);
-        }
+            public HintWindow(string text, Point location)
+            {
+                FormBorderStyle = FormBorderStyle.None;
+                ShowInTaskbar = false;
+                TopMost = true;
+                StartPosition = FormStartPosition.Manual;
+                BackColor = SystemColors.Info;
+                var label = new Label { Text = text, AutoSize = true, ForeColor = SystemColors.InfoText, Location = new Point(3, 3) };
+                Controls.Add(label);
+                ClientSize = new Size(label.PreferredWidth + 6, label.PreferredHeight + 6);
+                Location = location;
+            }
 
-        internal void Detach(Control control)
-        {
-            controls.Remove(control);
+            // The hint must not take the focus from the menu it describes.
+            protected override bool ShowWithoutActivation
+            {
+                get { return true; }
+            }
         }
 
         protected override void Dispose(bool disposing)

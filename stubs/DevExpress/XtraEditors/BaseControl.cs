@@ -46,9 +46,7 @@ namespace DevExpress.XtraEditors
             set
             {
                 SetToolTip(CurrentTip, this, null);
-                toolTipController?.Detach(this);
                 toolTipController = value;
-                toolTipController?.Attach(this);
                 ApplyToolTip();
             }
         }
@@ -70,15 +68,6 @@ namespace DevExpress.XtraEditors
         {
             base.OnControlAdded(e);
             ApplyToolTip();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                toolTipController?.Detach(this);
-            }
-            base.Dispose(disposing);
         }
 
         private void ApplyToolTip()

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -14,12 +15,15 @@ namespace DevExpress.XtraEditors
     /// "&lt;br&gt;" breaks the line, "&lt;b&gt;" is bold and tags never show; line breaks in the text
     /// always break the line. Appearance.Font is used when set. With HAlignment Far the label
     /// keeps its right edge when its size changes and draws right-aligned. Text is not wrapped
-    /// further: the callers break long text themselves.
+    /// further: the callers break long text themselves. Without Appearance.Font the label uses the
+    /// library's default font (Tahoma 8.25), not its parent's, as the original does. A transparent
+    /// label shows the background of its first opaque parent.
     /// </summary>
     public class LabelControl : BaseControl
     {
         private static readonly Graphics MeasureGraphics = CreateMeasureGraphics();
         private static readonly StringFormat Format = CreateFormat();
+        private static readonly Font DefaultAppearanceFont = new Font("Tahoma", 8.25F);
 
         private bool allowHtmlString;
         private Font boldFont;
@@ -45,7 +49,7 @@ namespace DevExpress.XtraEditors
 
         private Font TextFont
         {
-            get { return Appearance.Font ?? Font; }
+            get { return Appearance.Font ?? DefaultAppearanceFont; }
         }
 
         private Font BoldFont
@@ -100,6 +104,31 @@ namespace DevExpress.XtraEditors
         {
             base.OnFontChanged(e);
             TextLayoutChanged();
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            if (BackColor.A == 255 || Parent == null)
+            {
+                base.OnPaintBackground(e);
+                return;
+            }
+            // Only the opaque parent's background is drawn: the default way also has every parent
+            // in between paint itself, and Mono's tool strip then draws its items and border
+            // over the label.
+            Control parent = Parent;
+            Point offset = Location;
+            while (parent.BackColor.A < 255 && parent.Parent != null)
+            {
+                offset.Offset(parent.Location);
+                parent = parent.Parent;
+            }
+            Rectangle clip = e.ClipRectangle;
+            clip.Offset(offset);
+            GraphicsState state = e.Graphics.Save();
+            e.Graphics.TranslateTransform(-offset.X, -offset.Y);
+            InvokePaintBackground(parent, new PaintEventArgs(e.Graphics, clip));
+            e.Graphics.Restore(state);
         }
 
         protected override void OnPaint(PaintEventArgs e)

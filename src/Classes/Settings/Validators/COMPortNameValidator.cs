@@ -1,5 +1,4 @@
 using com.aldalin.neofiscaldriver.ApplicationCommons.Settings.Validators;
-using com.aldalin.neofiscaldriver.Commons.Classes.CommunicationPorts;
 
 namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings.Validators
 {
