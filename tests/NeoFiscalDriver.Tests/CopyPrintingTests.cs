@@ -1,0 +1,46 @@
+using System.IO;
+using System.Windows.Forms;
+using com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms;
+using DevExpress.XtraEditors;
+using Xunit;
+
+namespace NeoFiscalDriver.Tests
+{
+    public class CopyPrintingTests
+    {
+        private const string FiscalMemory = @"<FiscalMemory>
+  <ZReports><ZReport><WorkSessionNumber>3</WorkSessionNumber><Text>Z-ОТЧЕТ смена 3</Text></ZReport></ZReports>
+</FiscalMemory>";
+
+        [Fact]
+        public void ZReportCopyIsPrintedMarkedAsCopyAndAnUnknownNumberIsReported()
+        {
+            Ui.Run(() =>
+            {
+                using (var folder = new WorkFolder(FiscalMemory))
+                using (var form = new PrintZReportCopyForm())
+                {
+                    form.Show();
+                    var number = Ui.Field<SpinEdit>(form, "spWorkSessionNumber");
+                    number.Value = 3;
+                    Ui.Invoke(form, "sbPrint_Click", null, null);
+                    var printed = File.ReadAllText(folder.Data("Printer.txt"));
+                    Assert.Contains("Z-ОТЧЕТ смена 3", printed);
+                    Assert.Contains("КОПИЯ", printed);
+
+                    string message = null;
+                    number.Value = 4;
+                    Ui.Answering(() => Ui.Invoke(form, "sbPrint_Click", null, null), box =>
+                    {
+                        message = Ui.MessageText(box);
+                        if (message == null) return false;
+                        Ui.Click(box, "OK");
+                        return true;
+                    });
+                    Assert.Contains("При печати копии Z-отчета произошла ошибка", message);
+                    Assert.Contains("4", message);
+                }
+            });
+        }
+    }
+}
