@@ -9,6 +9,7 @@ namespace NeoFiscalDriver.Tests
     public class CopyPrintingTests
     {
         private const string FiscalMemory = @"<FiscalMemory>
+  <Documents><Document><Number>15</Number><Text>ЧЕК ПРОДАЖИ №15</Text></Document></Documents>
   <ZReports><ZReport><WorkSessionNumber>3</WorkSessionNumber><Text>Z-ОТЧЕТ смена 3</Text></ZReport></ZReports>
 </FiscalMemory>";
 
@@ -39,6 +40,37 @@ namespace NeoFiscalDriver.Tests
                     });
                     Assert.Contains("При печати копии Z-отчета произошла ошибка", message);
                     Assert.Contains("4", message);
+                }
+            });
+        }
+
+        [Fact]
+        public void DocumentCopyIsPrintedMarkedAsCopyAndAnUnknownNumberIsReported()
+        {
+            Ui.Run(() =>
+            {
+                using (var folder = new WorkFolder(FiscalMemory))
+                using (var form = new PrintDocumentCopyForm())
+                {
+                    form.Show();
+                    var number = Ui.Field<SpinEdit>(form, "spDocumentNumber");
+                    number.Value = 15;
+                    Ui.Invoke(form, "sbPrint_Click", null, null);
+                    var printed = File.ReadAllText(folder.Data("Printer.txt"));
+                    Assert.Contains("ЧЕК ПРОДАЖИ №15", printed);
+                    Assert.Contains("КОПИЯ", printed);
+
+                    string message = null;
+                    number.Value = 16;
+                    Ui.Answering(() => Ui.Invoke(form, "sbPrint_Click", null, null), box =>
+                    {
+                        message = Ui.MessageText(box);
+                        if (message == null) return false;
+                        Ui.Click(box, "OK");
+                        return true;
+                    });
+                    Assert.Contains("При печати копии документа произошла ошибка", message);
+                    Assert.Contains("16", message);
                 }
             });
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
@@ -21,10 +22,29 @@ namespace NeoFiscalDriver.Tests
     /// </summary>
     internal static class Ui
     {
+        private static readonly BlockingCollection<Action> Bodies = new BlockingCollection<Action>();
+        private static Thread thread;
+
         public static void Run(Action body)
         {
+            // Mono's WindowsFormsSynchronizationContext sends to the thread that first used it, so
+            // every body runs on one UI thread kept for the whole run.
+            lock (Bodies)
+            {
+                if (thread == null)
+                {
+                    thread = new Thread(() =>
+                    {
+                        foreach (var next in Bodies.GetConsumingEnumerable())
+                            next();
+                    }) { IsBackground = true };
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.Start();
+                }
+            }
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEvent(false);
+            Bodies.Add(() =>
             {
                 try
                 {
@@ -34,10 +54,12 @@ namespace NeoFiscalDriver.Tests
                 {
                     error = exception;
                 }
+                finally
+                {
+                    done.Set();
+                }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromMinutes(2)))
+            if (!done.WaitOne(TimeSpan.FromMinutes(2)))
                 throw new TimeoutException("Тест не завершился за две минуты");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
@@ -248,6 +270,29 @@ namespace NeoFiscalDriver.Tests
                 File.Delete(path);
             else
                 File.WriteAllLines(path, lines);
+        }
+    }
+
+    /// <summary>The program's log messages (NLog) since the last Clear, beside the NLog.config files.</summary>
+    internal static class Logged
+    {
+        private static NLog.Targets.MemoryTarget target;
+
+        public static void Clear()
+        {
+            if (target == null)
+            {
+                target = new NLog.Targets.MemoryTarget { Layout = "${message}" };
+                var configuration = NLog.LogManager.Configuration ?? new NLog.Config.LoggingConfiguration();
+                configuration.AddRuleForAllLevels(target);
+                NLog.LogManager.Configuration = configuration;
+            }
+            target.Logs.Clear();
+        }
+
+        public static bool Contains(string text)
+        {
+            return target.Logs.Any(x => x.Contains(text));
         }
     }
 }
