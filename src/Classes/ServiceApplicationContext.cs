@@ -520,7 +520,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
             components = new System.ComponentModel.Container();
             
             informationControl = new InformationControl();
-            tschInformationItem = new ToolStripControlHost(informationControl);
+            tschInformationItem = new CustomToolStripControlHost(informationControl);
 
             tssMenuTitleSeparator = new ToolStripSeparator();
 

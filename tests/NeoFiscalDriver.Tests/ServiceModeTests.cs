@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.ServiceModel;
 using System.Threading.Tasks;
@@ -92,7 +93,7 @@ namespace NeoFiscalDriver.Tests
         }
 
         [Fact]
-        public void TrayOffersStopWhileTheServiceRunsAndStartOnceStopped()
+        public void TrayShowsTheWholePanelAndOffersStopWhileTheServiceRunsAndStartOnceStopped()
         {
             Config.Use();
             Ui.Run(() =>
@@ -100,6 +101,14 @@ namespace NeoFiscalDriver.Tests
                 using (new WorkFolder(FiscalMemory))
                 using (var context = new ServiceApplicationContext())
                 {
+                    // The rows of an initialized register make the panel taller than at its first layout.
+                    var panel = Ui.Field<ToolStripControlHost>(context, "tschInformationItem");
+                    var menu = Ui.Field<ContextMenuStrip>(context, "contextMenuStrip");
+                    menu.Show(0, 0);
+                    Ui.WaitFor(() => Ui.All(panel.Control).Any(c => c.Name == "lblRNM" && c.Visible));
+                    Assert.Equal(panel.Size, panel.Control.Size);
+                    menu.Close();
+
                     var start = Ui.Field<ToolStripMenuItem>(context, "tsmiStartItem");
                     var stop = Ui.Field<ToolStripMenuItem>(context, "tsmiStopItem");
                     Assert.True(stop.Available && !start.Available);
