@@ -103,11 +103,9 @@ namespace NeoFiscalDriver.Tests
                 {
                     // The rows of an initialized register make the panel taller than at its first layout.
                     var panel = Ui.Field<ToolStripControlHost>(context, "tschInformationItem");
-                    var menu = Ui.Field<ContextMenuStrip>(context, "contextMenuStrip");
-                    menu.Show(0, 0);
-                    Ui.WaitFor(() => Ui.All(panel.Control).Any(c => c.Name == "lblRNM" && c.Visible));
+                    Ui.WaitFor(() => Ui.All(panel.Control).Any(c => c.Name == "lblRNM" && c.Text == "600400000017"));
+                    Ui.Field<ContextMenuStrip>(context, "contextMenuStrip").PerformLayout();
                     Assert.Equal(panel.Size, panel.Control.Size);
-                    menu.Close();
 
                     var start = Ui.Field<ToolStripMenuItem>(context, "tsmiStartItem");
                     var stop = Ui.Field<ToolStripMenuItem>(context, "tsmiStopItem");
