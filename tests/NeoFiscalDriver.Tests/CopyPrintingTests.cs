@@ -29,15 +29,8 @@ namespace NeoFiscalDriver.Tests
                     Assert.Contains("Z-ОТЧЕТ смена 3", printed);
                     Assert.Contains("КОПИЯ", printed);
 
-                    string message = null;
                     number.Value = 4;
-                    Ui.Answering(() => Ui.Invoke(form, "sbPrint_Click", null, null), box =>
-                    {
-                        message = Ui.MessageText(box);
-                        if (message == null) return false;
-                        Ui.Click(box, "OK");
-                        return true;
-                    });
+                    var message = Ui.Message(() => Ui.Invoke(form, "sbPrint_Click", null, null));
                     Assert.Contains("При печати копии Z-отчета произошла ошибка", message);
                     Assert.Contains("4", message);
                 }
@@ -60,15 +53,8 @@ namespace NeoFiscalDriver.Tests
                     Assert.Contains("ЧЕК ПРОДАЖИ №15", printed);
                     Assert.Contains("КОПИЯ", printed);
 
-                    string message = null;
                     number.Value = 16;
-                    Ui.Answering(() => Ui.Invoke(form, "sbPrint_Click", null, null), box =>
-                    {
-                        message = Ui.MessageText(box);
-                        if (message == null) return false;
-                        Ui.Click(box, "OK");
-                        return true;
-                    });
+                    var message = Ui.Message(() => Ui.Invoke(form, "sbPrint_Click", null, null));
                     Assert.Contains("При печати копии документа произошла ошибка", message);
                     Assert.Contains("16", message);
                 }

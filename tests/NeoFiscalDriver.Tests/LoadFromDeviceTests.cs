@@ -32,15 +32,7 @@ namespace NeoFiscalDriver.Tests
 
         private static string Load(LoadFromDeviceForm form)
         {
-            string message = null;
-            Ui.Answering(() => Ui.Invoke(form, "sbLoad_Click", null, null), box =>
-            {
-                message = Ui.MessageText(box);
-                if (message == null) return false;
-                Ui.Click(box, "OK");
-                return true;
-            });
-            return message;
+            return Ui.Message(() => Ui.Invoke(form, "sbLoad_Click", null, null));
         }
     }
 }

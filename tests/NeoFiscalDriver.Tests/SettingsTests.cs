@@ -21,19 +21,6 @@ namespace NeoFiscalDriver.Tests
             get { return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath; }
         }
 
-        private static string Answer(Action action)
-        {
-            string message = null;
-            Ui.Answering(action, box =>
-            {
-                message = Ui.MessageText(box);
-                if (message == null) return false;
-                Ui.Click(box, "OK");
-                return true;
-            });
-            return message;
-        }
-
         [Fact]
         public void SettingsWindowShowsSavedSettingsAndSavesChangedOnes()
         {
@@ -76,7 +63,7 @@ namespace NeoFiscalDriver.Tests
                     form.Show();
                     var card = Ui.Field<ComboBoxEdit>(form, "cbeCardPaymentTypeNumber");
                     var address = Ui.Field<TextEdit>(form, "teProxyCustomHttpAddress");
-                    Func<string> ok = () => Answer(() => Ui.Invoke(form, "sbOk_Click", null, null));
+                    Func<string> ok = () => Ui.Message(() => Ui.Invoke(form, "sbOk_Click", null, null));
 
                     card.EditValue = null;
                     Assert.Contains("должно быть указано для всех типов оплат", ok());

@@ -110,6 +110,20 @@ namespace NeoFiscalDriver.Tests
             }
         }
 
+        /// <summary>Runs the action, answers the message box it shows with OK and returns its text.</summary>
+        public static string Message(Action action)
+        {
+            string message = null;
+            Answering(action, box =>
+            {
+                message = MessageText(box);
+                if (message == null) return false;
+                Click(box, "OK");
+                return true;
+            });
+            return message;
+        }
+
         /// <summary>The text of a message box, or null for any other window.</summary>
         public static string MessageText(Form form)
         {
