@@ -172,6 +172,11 @@ namespace NeoFiscalDriver.Tests
                     Assert.Equal("автономный", Label(panel, "lblMode").Text);
                     panel.ApplyEmulatorState(new KKMStateChangedEventArgs(Kkm(Mode.Lock, now)));
                     Assert.Equal("блокировка", Label(panel, "lblMode").Text);
+
+                    // A registration without an OFD code still shows the mode and the shift.
+                    panel.ApplyEmulatorState(new InitializedStateChangedEventArgs(Kkm(Mode.Normal, now, null), Shift(now.AddHours(-2), null)));
+                    Assert.Equal("нормальный", Label(panel, "lblMode").Text);
+                    Assert.Equal("открыта, 24 часа не кончились", Label(panel, "lblWorkSession").Text);
                 }
             });
         }
@@ -243,12 +248,12 @@ namespace NeoFiscalDriver.Tests
                    "</OpeningDateTime>" + (shiftOpen ? "" : "<ClosureDateTime>" + now + "</ClosureDateTime>") + "</WorkSession></FiscalMemory>";
         }
 
-        private static KKMState Kkm(Mode mode, DateTime modeChanged)
+        private static KKMState Kkm(Mode mode, DateTime modeChanged, string ofdType = "KTC")
         {
             return new KKMState(new KKMInfo
             {
                 RNM = "600300000001", SerialNumber = "SN-600300000001", TaxPayer = "ТОО Тест", CashDeskCode = "7",
-                OFDType = "KTC", AllowedOfflinePeriod = 72, Mode = mode, ModeChangedDateTime = modeChanged
+                OFDType = ofdType, AllowedOfflinePeriod = 72, Mode = mode, ModeChangedDateTime = modeChanged
             });
         }
 

@@ -135,7 +135,7 @@ namespace com.aldalin.neofiscaldriver.FRCore.Classes.Enums
 
         public static OFDType GetByCode(string code)
         {
-            return Map.ContainsKey(code) ? Map[code] : null;
+            return code != null && Map.ContainsKey(code) ? Map[code] : null;
         }
     }
 }
