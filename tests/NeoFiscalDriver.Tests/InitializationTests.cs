@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using com.aldalin.neofiscaldriver.FRCore.Classes.DataBase;
 using com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes;
+using com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Helpers;
 using com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms;
 using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities;
 using DevExpress.XtraEditors;
@@ -47,6 +48,16 @@ namespace NeoFiscalDriver.Tests
                     Assert.Equal("600100000001", shownRnm);
                     Assert.Equal("600100000001", DbContext.Filter<KKMInfo>().Single().RNM);
                     Assert.True(File.Exists(Path.Combine(Fsc.DataFolder, "confirmed", token)));
+                }
+
+                // Without a step before the work, the work and the step after it still run.
+                using (var form = new Form())
+                {
+                    var handle = form.Handle;
+                    var steps = new List<string>();
+                    form.DoAsync(null, () => steps.Add("work"), () => steps.Add("after"), e => steps.Add(e.GetType().Name));
+                    Ui.WaitFor(() => steps.Count > 0 && steps.Last() != "work");
+                    Assert.Equal(new[] { "work", "after" }, steps);
                 }
             });
         }

@@ -386,7 +386,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Domain
         {
             if (ServiceHost != null)
             {
-                ServiceHost.Close();
+                // A faulted host throws on Close, so it is aborted instead.
+                if (ServiceHost.State == CommunicationState.Faulted) ServiceHost.Abort();
+                else ServiceHost.Close();
                 ServiceHost = null;
             }
         }

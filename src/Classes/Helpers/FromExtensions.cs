@@ -63,6 +63,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Helpers {
         // Предотвратить возможную исключения при вызовах некоторого кода из контекста потоков не относящихся к формам
         public static void SafeInvoke(this Form source, Action code) {
 
+            // Если указан пустой код - ничего не делать
+            if (code == null) return;
+
             // Выполнить код
             source.SafeInvoke(delegate {
                 code();
