@@ -279,7 +279,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
             if (!contextMenuStripContext.IsInitialized)
                 return;
 
-            if (contextMenuStripContext.CanDeinitialzie)
+            if (contextMenuStripContext.CanDeinitialize)
             {
                 tsmiDeinitializeItem.Visible = true;
                 tschDeinitializeUnavailableItem.Visible = false;
@@ -294,7 +294,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
                 {
                     deinitializeUnavailableControl.Text = "Выполнить деинициализацию (текущая <b>смена открыта</b>, действие невозможно)";
                 }
-                // Ohterwise, if KKM is working in autonomous mode
+                // Otherwise, if KKM is working in autonomous mode
                 else if (!contextMenuStripContext.IsKKMOnline)
                 {
                     deinitializeUnavailableControl.Text = "Выполнить деинициализацию (текущий <b>режим работы автономный</b>, действие невозможно)";
@@ -667,9 +667,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
             this.tsmiExitItem.Text = "Выход";
             this.tsmiExitItem.Click += new System.EventHandler(this.tsmiExitItem_Click);
             // 
-            // tsmiLoadFromDevice
+            // tsmiLoadFromDeviceItem
             // 
-            this.tsmiLoadFromDeviceItem.Name = "tsmiInitializeFromDevice";
+            this.tsmiLoadFromDeviceItem.Name = "tsmiLoadFromDeviceItem";
             this.tsmiLoadFromDeviceItem.Text = "Загрузить таблицы с устройства";
             this.tsmiLoadFromDeviceItem.Visible = false;
             this.tsmiLoadFromDeviceItem.Click += new System.EventHandler(this.tsmiLoadFromDevice_Click);
@@ -785,7 +785,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
 
             public bool IsKKMOnline { get; set; }
             public bool IsWorkSessionClosed { get; set; }
-            public bool CanDeinitialzie { get; set; }
+            public bool CanDeinitialize { get; set; }
 
             /// <summary>
             /// Observer-метод
@@ -820,7 +820,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
                 // carries only one state still combines with the last known values of the others.
                 // Before any such event the flags default to false and deinitialization stays
                 // unavailable.
-                CanDeinitialzie = IsInitialized && IsWorkSessionClosed && IsKKMOnline;
+                CanDeinitialize = IsInitialized && IsWorkSessionClosed && IsKKMOnline;
             }
         }
         #endregion

@@ -167,9 +167,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
 
         private void tsmiDeinitializeItem_Click(object sender, EventArgs e)
         {
-            var deinitilized = DeinitializationHelper.PerformDeinitialization(ApplicationManager);
+            var deinitialized = DeinitializationHelper.PerformDeinitialization(ApplicationManager);
 
-            if (deinitilized)
+            if (deinitialized)
             {
                 // After a successful deinitialization the menu is moved to the uninitialized
                 // layout at once, without waiting for an emulator event; the null argument reaches
@@ -280,7 +280,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
             // the label logic below.
             if (!context.IsInitialized) return;
             
-            if (context.CanDeinitialzie)
+            if (context.CanDeinitialize)
             {
                 tsmiDeinitializeItem.Visible = true;
                 tschDeinitializeUnavailableItem.Visible = false;
@@ -356,9 +356,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
                 // The log folder is taken from the NLog configuration: the first file target of a
                 // rule that logs Info, with its file name rendered for the current time so date
                 // layouts resolve.
-                var logingConfiguration = NLog.LogManager.Configuration;
+                var loggingConfiguration = NLog.LogManager.Configuration;
                 var rulesForInfoMessages =
-                    logingConfiguration.LoggingRules.Where(x => x.Levels.Contains(NLog.LogLevel.Info));
+                    loggingConfiguration.LoggingRules.Where(x => x.Levels.Contains(NLog.LogLevel.Info));
                 var fileTargets = rulesForInfoMessages.SelectMany(x => x.Targets).OfType<NLog.Targets.FileTarget>();
                 var fileNames =
                     fileTargets.Select(x => x.FileName.Render(new NLog.LogEventInfo {TimeStamp = DateTime.Now}));
@@ -641,7 +641,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
             public bool IsInitialized { get; set; }
             public bool IsKKMOnline { get; set; }
             public bool IsWorkSessionClosed { get; set; }
-            public bool CanDeinitialzie { get; set; }
+            public bool CanDeinitialize { get; set; }
 
             /// <summary>
             /// An event may match several branches. Initialization flags change only for the two
@@ -672,7 +672,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
 
                 // Recomputed after every event. Example: initialized, session closed, but mode not
                 // Online gives false, so the label is shown in place of the item.
-                CanDeinitialzie = IsInitialized && IsWorkSessionClosed && IsKKMOnline;
+                CanDeinitialize = IsInitialized && IsWorkSessionClosed && IsKKMOnline;
             }
         }
         #endregion

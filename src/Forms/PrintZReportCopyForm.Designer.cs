@@ -19,7 +19,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
 			this.pcMain = new DevExpress.XtraEditors.PanelControl();
 			this.gcParameters = new DevExpress.XtraEditors.GroupControl();
 			this.spWorkSessionNumber = new DevExpress.XtraEditors.SpinEdit();
-			this.lcDocumentNumber = new DevExpress.XtraEditors.LabelControl();
+			this.lcWorkSessionNumber = new DevExpress.XtraEditors.LabelControl();
 			this.sbPrint = new DevExpress.XtraEditors.SimpleButton();
 			this.sbClose = new DevExpress.XtraEditors.SimpleButton();
 			((System.ComponentModel.ISupportInitialize)(this.pcMain)).BeginInit();
@@ -43,7 +43,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
 			// gcParameters
 			// 
 			this.gcParameters.Controls.Add(this.spWorkSessionNumber);
-			this.gcParameters.Controls.Add(this.lcDocumentNumber);
+			this.gcParameters.Controls.Add(this.lcWorkSessionNumber);
 			this.gcParameters.Location = new System.Drawing.Point(5, 5);
 			this.gcParameters.Name = "gcParameters";
 			this.gcParameters.Size = new System.Drawing.Size(284, 50);
@@ -80,13 +80,13 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
 			this.spWorkSessionNumber.Size = new System.Drawing.Size(185, 20);
 			this.spWorkSessionNumber.TabIndex = 1;
 			// 
-			// lcDocumentNumber
+			// lcWorkSessionNumber
 			// 
-			this.lcDocumentNumber.Location = new System.Drawing.Point(12, 27);
-			this.lcDocumentNumber.Name = "lcDocumentNumber";
-			this.lcDocumentNumber.Size = new System.Drawing.Size(69, 13);
-			this.lcDocumentNumber.TabIndex = 0;
-			this.lcDocumentNumber.Text = "Номер смены:";
+			this.lcWorkSessionNumber.Location = new System.Drawing.Point(12, 27);
+			this.lcWorkSessionNumber.Name = "lcWorkSessionNumber";
+			this.lcWorkSessionNumber.Size = new System.Drawing.Size(69, 13);
+			this.lcWorkSessionNumber.TabIndex = 0;
+			this.lcWorkSessionNumber.Text = "Номер смены:";
 			// 
 			// sbPrint
 			// 
@@ -133,7 +133,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
 		private DevExpress.XtraEditors.PanelControl pcMain;
 		private DevExpress.XtraEditors.GroupControl gcParameters;
 		private DevExpress.XtraEditors.SpinEdit spWorkSessionNumber;
-		private DevExpress.XtraEditors.LabelControl lcDocumentNumber;
+		private DevExpress.XtraEditors.LabelControl lcWorkSessionNumber;
 		private DevExpress.XtraEditors.SimpleButton sbPrint;
 		private DevExpress.XtraEditors.SimpleButton sbClose;
 	}

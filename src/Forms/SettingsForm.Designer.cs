@@ -51,7 +51,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
             this.sbOk = new DevExpress.XtraEditors.SimpleButton();
             this.gcDevice = new DevExpress.XtraEditors.GroupControl();
             this.tePrinterSettings = new DevExpress.XtraEditors.TextEdit();
-            this.lePrinterSettings = new DevExpress.XtraEditors.LabelControl();
+            this.lcPrinterSettings = new DevExpress.XtraEditors.LabelControl();
             this.cbeDeviceType = new DevExpress.XtraEditors.ComboBoxEdit();
             this.lcDeviceType = new DevExpress.XtraEditors.LabelControl();
             this.lcDevicePassword = new DevExpress.XtraEditors.LabelControl();
@@ -346,7 +346,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
             // gcDevice
             // 
             this.gcDevice.Controls.Add(this.tePrinterSettings);
-            this.gcDevice.Controls.Add(this.lePrinterSettings);
+            this.gcDevice.Controls.Add(this.lcPrinterSettings);
             this.gcDevice.Controls.Add(this.cbeDeviceType);
             this.gcDevice.Controls.Add(this.lcDeviceType);
             this.gcDevice.Controls.Add(this.lcDevicePassword);
@@ -373,13 +373,13 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
             this.tePrinterSettings.Size = new System.Drawing.Size(612, 20);
             this.tePrinterSettings.TabIndex = 11;
             // 
-            // lePrinterSettings
+            // lcPrinterSettings
             // 
-            this.lePrinterSettings.Location = new System.Drawing.Point(12, 53);
-            this.lePrinterSettings.Name = "lePrinterSettings";
-            this.lePrinterSettings.Size = new System.Drawing.Size(151, 13);
-            this.lePrinterSettings.TabIndex = 10;
-            this.lePrinterSettings.Text = "Дополнительные параметры:";
+            this.lcPrinterSettings.Location = new System.Drawing.Point(12, 53);
+            this.lcPrinterSettings.Name = "lcPrinterSettings";
+            this.lcPrinterSettings.Size = new System.Drawing.Size(151, 13);
+            this.lcPrinterSettings.TabIndex = 10;
+            this.lcPrinterSettings.Text = "Дополнительные параметры:";
             // 
             // cbeDeviceType
             // 
@@ -723,7 +723,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms
         private DevExpress.XtraEditors.ComboBoxEdit cbeDeviceType;
         private DevExpress.XtraEditors.LabelControl lcDeviceType;
         private DevExpress.XtraEditors.TextEdit tePrinterSettings;
-        private DevExpress.XtraEditors.LabelControl lePrinterSettings;
+        private DevExpress.XtraEditors.LabelControl lcPrinterSettings;
         private DevExpress.XtraEditors.GroupControl gcPaymentTypesMap;
         private DevExpress.XtraEditors.LabelControl lcCardPaymentTypeNumber;
         private DevExpress.XtraEditors.LabelControl lcMobilePaymentTypeNumber;

@@ -1,4 +1,4 @@
-/* Stand-in for the two Windows user32 calls the program's FromExtensions makes (GetSystemMenu,
+/* Stand-in for the two Windows user32 calls the program's FormExtensions makes (GetSystemMenu,
    EnableMenuItem), which Mono on X11 lacks. There is no system menu under X11: the window handle
    serves as the menu handle, and only the last state given to an item is kept, so EnableMenuItem
    can return the previous one as Windows does. */

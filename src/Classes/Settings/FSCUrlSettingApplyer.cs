@@ -20,20 +20,20 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings
         {
             var fiscalizationConfiguration = deviceContext.FiscalizationConfiguration;
             var kkmManager = deviceContext.FiscalMemory.FiscalizationManager.KKMManager;
-            var fSCServiceUrl = settingsState.FSCServiceUrl;
+            var fscServiceUrl = settingsState.FSCServiceUrl;
             // Nothing to do when neither side has an address; if only one is null, the checks
             // below apply.
-            if (fiscalizationConfiguration.FSCServiceUrl == null && fSCServiceUrl == null)
+            if (fiscalizationConfiguration.FSCServiceUrl == null && fscServiceUrl == null)
                 return;
             AssertionHelper
-                .AssertIsNotEmpty(fSCServiceUrl)
+                .AssertIsNotEmpty(fscServiceUrl)
                 .Return("Переданный адрес сервиса фискализации не может быть пустым");
             AssertionHelper
-                .AssertTrue(Uri.IsWellFormedUriString(fSCServiceUrl, UriKind.Absolute))
+                .AssertTrue(Uri.IsWellFormedUriString(fscServiceUrl, UriKind.Absolute))
                 .Return("Переданный адрес сервиса фискализации имеет некорректный формат");
             // Comparing Uri values lets an address that differs only in textual form count as
             // unchanged, so no ping or save happens.
-            var uri = new Uri(fSCServiceUrl, UriKind.Absolute);
+            var uri = new Uri(fscServiceUrl, UriKind.Absolute);
             if (uri == fiscalizationConfiguration.FSCServiceUrl)
                 return;
             try
@@ -43,18 +43,18 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings
                 using (var monitoringFiscalizationProcessor = new MonitoringFiscalizationProcessor(
                     fiscalizationConfiguration,
                     kkmManager,
-                    fSCServiceUrl))
+                    fscServiceUrl))
                 {
                     monitoringFiscalizationProcessor.Ping();
                 }
             }
             catch (Exception ex)
             {
-                throw new Exception("Не удалось обратиться к сервису фискализации по ссылке: {0}".FillWith((object) fSCServiceUrl), ex);
+                throw new Exception("Не удалось обратиться к сервису фискализации по ссылке: {0}".FillWith((object) fscServiceUrl), ex);
             }
             // Saved to disk before the in-memory configuration changes, so a restart keeps the new
             // address.
-            ApplicationSettings.Default.FSCServiceUrl = fSCServiceUrl;
+            ApplicationSettings.Default.FSCServiceUrl = fscServiceUrl;
             ApplicationSettings.Save();
             fiscalizationConfiguration.FSCServiceUrl = uri;
         }

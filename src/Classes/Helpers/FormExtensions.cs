@@ -8,7 +8,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Helpers {
     /// These are Form helpers: the close button in the system menu and marshalling calls onto the
     /// form's UI thread.
     /// </summary>
-    public static class FromExtensions {
+    public static class FormExtensions {
         /// <summary>
         /// GetSystemMenu with bRevert false returns the window's current system menu, so the change
         /// applies to this window only.
