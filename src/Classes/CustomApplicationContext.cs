@@ -14,6 +14,7 @@ using com.aldalin.neofiscaldriver.ApplicationCommons.Application.States;
 
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events;
 using com.aldalin.neofiscaldriver.FRCore.Classes.Devices.Shtrih.Drivers.FiscalMemory.Events.Args;
+using com.aldalin.neofiscaldriver.NFDDomain.Classes.Entities.Enums;
 
 using com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Domain;
 using com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Helpers;
@@ -805,9 +806,8 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes
                 var withKKMState = e as IHasKKMState;
                 if (withKKMState != null)
                 {
-                    // Online is taken as the device mode being exactly zero. Any other mode counts
-                    // as autonomous and blocks deinitialization.
-                    IsKKMOnline = withKKMState.KKM.Mode == 0;
+                    // Any mode other than Online counts as autonomous and blocks deinitialization.
+                    IsKKMOnline = withKKMState.KKM.Mode == Mode.Online;
                 }
 
                 var withWorkSessionState = e as IHasWorkSessionState;

@@ -173,7 +173,7 @@ namespace NeoFiscalDriver.Tests
 
         static WorkFolder()
         {
-            // Program.Main assigns the lock name provider and loads the localization before any job runs.
+            // Program.Main assigns the lock name provider and loads the localization before any context starts.
             NFDMutexManager.AssignBaseMutexNameProvider(() => "NeoFiscalDriver.Tests");
             ApplicationLocalizationConfiguration.Configure(LocalizationContexts.ApplicationLocalizationContext.LocalizationManager);
         }

@@ -271,10 +271,9 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Domain
 		    // The mark configuration is a QRCodeConfiguration. Its inherited ECC level, scale and
 		    // fill factor come from the separate QRCodeMark settings, not from the plain QR code
 		    // settings used above.
-		    var qrCodeMarkBaseConfiguration = (Shtrih.Helpers.DataExtractors.Configuration.QRCodeConfiguration)qrCodeMarkConfiguration;
-		    qrCodeMarkBaseConfiguration.ECCLevel = DeviceDrivers.Enums.QRCodeECCLevel.Parse(ApplicationSettings.Default.QRCodeMarkECCLevel);
-		    qrCodeMarkBaseConfiguration.Scale = DeviceDrivers.Enums.QRCodeScale.Parse(ApplicationSettings.Default.QRCodeMarkScale);
-		    qrCodeMarkBaseConfiguration.GraphicAreaFillFactor = ApplicationSettings.Default.QRCodeMarkGraphicAreaFillFactor;
+		    qrCodeMarkConfiguration.ECCLevel = DeviceDrivers.Enums.QRCodeECCLevel.Parse(ApplicationSettings.Default.QRCodeMarkECCLevel);
+		    qrCodeMarkConfiguration.Scale = DeviceDrivers.Enums.QRCodeScale.Parse(ApplicationSettings.Default.QRCodeMarkScale);
+		    qrCodeMarkConfiguration.GraphicAreaFillFactor = ApplicationSettings.Default.QRCodeMarkGraphicAreaFillFactor;
 		    
        			DeviceEmulatorConfiguration = new StandartEmulatorConfiguration(hardwareFootprintSourceType,
                                                                                 behaviourConfiguration,

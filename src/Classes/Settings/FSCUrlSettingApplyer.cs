@@ -50,7 +50,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Classes.Settings
             }
             catch (Exception ex)
             {
-                throw new Exception("Не удалось обратиться к сервису фискализации по ссылке: {0}".FillWith((object) fscServiceUrl), ex);
+                throw new Exception("Не удалось обратиться к сервису фискализации по ссылке: {0}".FillWith(fscServiceUrl), ex);
             }
             // Saved to disk before the in-memory configuration changes, so a restart keeps the new
             // address.

@@ -23,7 +23,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms.UserControls
                 if (this.MaxCharsPerRow > 0) {
                     // Wraps at spaces or hyphens. The line break follows AllowHtmlString, which is
                     // set true at setup, so rows split with <br>.
-                    this.lblText.Text = StringExtensions.WrapSmartTo(value, this.MaxCharsPerRow, this.lblText.AllowHtmlString ? "<br>" : Environment.NewLine, new char[] { ' ', '-' });
+                    this.lblText.Text = value.WrapSmartTo(this.MaxCharsPerRow, this.lblText.AllowHtmlString ? "<br>" : Environment.NewLine, new char[] { ' ', '-' });
                 } else {
                     this.lblText.Text = value;
                 }

@@ -218,7 +218,7 @@ namespace com.aldalin.neofiscaldriver.NeoFiscalDriver.Forms.UserControls
                 this.timerWorkSessionExpiration.Stop();
                 this.timerWorkSessionExpiration.Start();
 
-                // ExpiryDate (Once 24 elaped).
+                // The shift expires once 24 hours have elapsed since it opened.
                 this.timerWorkSessionExpiration.Tag =
                     new TimerExpirationContext<WorkSessionState> {
                         State = state, 
